@@ -183,6 +183,7 @@ public class HudCameraScript : MonoBehaviour {
 		timeRemaning.text= " " +(int) mytime + " Sec";
 		mAudioSource1 =  Vehicle.AddComponent<AudioSource>();
 		mAudioSource1.rolloffMode = AudioRolloffMode.Linear;
+		mAudioSource2 =  Vehicle.AddComponent<AudioSource>();
 		
 		levelStrip.GetComponent<SpriteRenderer>().sprite = Resources.Load("2D/LevelSelection/Levels Text/l"+PlayerPrefs.GetInt("Level"), typeof(Sprite)) as Sprite;
 		
@@ -303,6 +304,7 @@ public class HudCameraScript : MonoBehaviour {
 			PlayerPrefs.SetInt("Time",(int)mytime);
 			PlayerPrefs.SetString("GameOver","LevelComplete");
 			Application.LoadLevel("Game Over");
+			return;
 		}
 		
 		// Setting gameOver freezes timeBarValue at or below 0, so this branch runs again on each
