@@ -50,11 +50,11 @@ public static class Program {
 			Input.mouseUp = false;
 			break;
 		case "call":
-			typeof(HudCameraScript).GetMethod(rest, Type.EmptyTypes).Invoke(Hud(), BindingFlags.DoNotWrapExceptions, null, null, null);
+			typeof(HudCameraScript).GetMethod(rest, Type.EmptyTypes).Invoke(Find<HudCameraScript>(), BindingFlags.DoNotWrapExceptions, null, null, null);
 			break;
 		case "set":
 			FieldInfo field = typeof(HudCameraScript).GetField(word[1]);
-			field.SetValue(Hud(), Convert.ChangeType(word[2], field.FieldType));
+			field.SetValue(Find<HudCameraScript>(), Convert.ChangeType(word[2], field.FieldType));
 			break;
 		case "show":
 			Show();
@@ -132,8 +132,8 @@ public static class Program {
 		return button.transform;
 	}
 
-	static HudCameraScript Hud () {
-		return GameObject.scene.Select(o => o.GetComponent<HudCameraScript>()).First(hud => hud != null);
+	public static T Find<T> () where T : Component {
+		return GameObject.scene.Select(o => o.GetComponent<T>()).First(c => c != null);
 	}
 
 	static void Show () {

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -29,25 +28,21 @@ public class JobTests {
 		}
 	}
 
-	static T Find<T> () where T : Component {
-		return GameObject.scene.Select(o => o.GetComponent<T>()).First(c => c != null);
-	}
-
 	static HudCameraScript Level (int level, int controls = 0) {
 		Run("pref Level " + level, "pref Controls " + controls, "load Level" + level, "wait 0.04");
-		return Find<HudCameraScript>();
+		return Program.Find<HudCameraScript>();
 	}
 
 	static GameOver Result (string outcome, int level, int unlocked, int rateUs = 1) {
 		Run("pref GameOver " + outcome, "pref Level " + level, "pref UnlockedLevel " + unlocked, "pref RateUs " + rateUs,
 			"pref Earning 150", "pref TotalEarning 300", "load Game Over", "wait 0.04");
-		return Find<GameOver>();
+		return Program.Find<GameOver>();
 	}
 
 	[Fact]
 	public void LevelStartSetsControlsSoundTimeLivesStripAndOutsideView () {
 		Run("pref Level 3", "pref Controls 0", "pref Sound 1", "load Level3", "wait 0.02");
-		HudCameraScript hud = Find<HudCameraScript>();
+		HudCameraScript hud = Program.Find<HudCameraScript>();
 		hud.Steering.SetActive(false);
 		hud.steering.SetActive(false);
 		Run("wait 0.02");
