@@ -126,7 +126,7 @@ public class GameOver : MonoBehaviour {
 		
 	}
 	void buttonFunctions(RaycastHit mhit){
-		if(mhit.collider.gameObject == restartButton.gameObject){
+		if(mhit.collider.gameObject == restartButton.gameObject && !loading.activeSelf){
 			loading.SetActive(true);
 			StartCoroutine(wait());
 		}
@@ -135,7 +135,7 @@ public class GameOver : MonoBehaviour {
 			Application.LoadLevel("Main Menu");
 		}
 		if(mhit.collider.gameObject == nextButton.gameObject){
-			if(PlayerPrefs.GetInt("Level")<25){
+			if(PlayerPrefs.GetInt("Level")<25 && !loading.activeSelf){
 				loading.SetActive(true);
 				StartCoroutine(wait1());
 			}

@@ -385,6 +385,7 @@ public class HudCameraScript : MonoBehaviour {
 		if(consumeLifeFlag){
 			playCrashSound();
 			lifes--;
+			consumeLifeFlag=false;
 			lifesRemaining.animation.Play("Life Text");
 		}
 		
@@ -407,7 +408,10 @@ public class HudCameraScript : MonoBehaviour {
 			raceobject.checkVehicles(1);
 			PlayerPrefs.SetInt("Vehicle",1);
 			Vehicle2arrow.SetActive(false);
+			Vehicle1.GetComponent<DriveScript>().enabled=true;
+			Vehicle1.GetComponent<AudioSource>().enabled=true;
 			Vehicle=Vehicle1;
+			driveScript = (DriveScript)Vehicle.GetComponent("DriveScript");
 			
 		}else if(PlayerPrefs.GetInt("VehicleSwitch")==2){
 
@@ -428,6 +432,7 @@ public class HudCameraScript : MonoBehaviour {
 			Vehicle2.GetComponent<DriveScript>().enabled=true;
 			Vehicle2.GetComponent<AudioSource>().enabled=true;
 			Vehicle=Vehicle2;
+			driveScript = (DriveScript)Vehicle.GetComponent("DriveScript");
 			switchCameraFunction();
 		}
 	}
@@ -455,6 +460,7 @@ public class HudCameraScript : MonoBehaviour {
 			hudObj.SetActive(true);
 			isPause=false;
 			driveScript.releaseBreak();
+			Vehicle.GetComponent<AudioSource>().volume=1;
 			hudObj.SetActive(true);
 			pauseMenu.SetActive(false);
 	}

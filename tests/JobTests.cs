@@ -136,6 +136,7 @@ public class JobTests {
 		Assert.Equal(time, hud.mytime);
 		Assert.Equal(0, hud.Vehicle1.audio.volume);
 		Run("call resumeFunction", "wait 1");
+		Assert.Equal(1, hud.Vehicle1.audio.volume);
 		Assert.True(hud.mytime < time);
 		Assert.True(hud.Vehicle1.transform.position.z > held.z);
 	}
@@ -164,6 +165,12 @@ public class JobTests {
 		Assert.Equal(0, hud.Vehicle1.transform.position.z);
 		Assert.True(hud.Vehicle2.transform.position.z > 0);
 		Assert.Equal(10, hud.OutSideCamera.transform.position.x, 3);
+		Run("call BusStopFunction", "wait 0.02");
+		Vector3 stop = hud.Vehicle2.transform.position;
+		Run("wait 1");
+		Assert.Equal(stop, hud.Vehicle2.transform.position);
+		Run("pref VehicleSwitch 1", "call VehicleSwitch", "wait 1");
+		Assert.True(hud.Vehicle1.transform.position.z > 0 && hud.Vehicle1.audio.enabled);
 	}
 
 	[Fact]
@@ -223,6 +230,10 @@ public class JobTests {
 		Result("LevelComplete", 7, 7);
 		Run("click nextButton", "wait 2.1");
 		Assert.Equal("Level8", Application.loadedLevelName);
+		Assert.Equal(8, PlayerPrefs.GetInt("Level"));
+		Result("LevelComplete", 7, 7);
+		Run("click nextButton", "click nextButton");
+		Engine.Frame(2.1f);
 		Assert.Equal(8, PlayerPrefs.GetInt("Level"));
 		Result("Crash", 7, 7);
 		Run("click mainMenuButton", "wait 0.02");
