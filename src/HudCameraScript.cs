@@ -415,8 +415,7 @@ public class HudCameraScript : MonoBehaviour {
 			
 		}else if(PlayerPrefs.GetInt("VehicleSwitch")==2){
 
-			DriveScript Vehicle1drive = Vehicle1.GetComponent<DriveScript> ();
-			Vehicle1drive.enabled = false;
+			Vehicle1.GetComponent<DriveScript>().enabled=false;
 			Vehicle1.GetComponent<AudioSource>().enabled=false;
 			Vehicle1arrow.SetActive(false);
 			car1camera.SetActive(false);
@@ -548,7 +547,7 @@ public class HudCameraScript : MonoBehaviour {
 	public void set_Vehicles_Inactive(){
 
 		for (int i = 0; i <2; i++) {
-			(Vehicels[i].gameObject.GetComponent<DriveScript>() ).enabled=false;
+			Vehicels[i].GetComponent<DriveScript>().enabled=false;
 		}
 	}
 
