@@ -96,7 +96,7 @@ public class GameOver : MonoBehaviour {
 		// completion adds to the total. For example 300 + 150 = 450.
 		totalEarning = PlayerPrefs.GetInt("TotalEarning") + PlayerPrefs.GetInt("Earning");
 		PlayerPrefs.SetInt("TotalEarning",totalEarning);
-		levelTxt.transform.GetComponent<TextMesh>().text = string.Empty + PlayerPrefs.GetInt("Level");
+		levelTxt.transform.GetComponent<TextMesh>().text = "" + PlayerPrefs.GetInt("Level");
 		timeTxt.transform.GetComponent<TextMesh>().text = " "+ PlayerPrefs.GetInt("Time") + " Sec";
 		earningTxt.transform.GetComponent<TextMesh>().text = " $ " + PlayerPrefs.GetInt("Earning");
 
